@@ -109,7 +109,7 @@ namespace CommonLibrary
         /// The base constructor already sets ReturnUrl; here the message is passed and AppendData
         /// becomes null.
         /// </summary>
-        public OperationResult(ResultStatus status, string message, string returnUrl) : base(status, message, returnUrl) { ReturnUrl = returnUrl; }
+        public OperationResult(ResultStatus status, string message, string returnUrl) : base(status, message, null, returnUrl) { ReturnUrl = returnUrl; }
 
         public override string ReturnUrl
         {
@@ -150,6 +150,7 @@ namespace CommonLibrary
             }
         }
 
+        [XmlAttribute]
         public override string Message
         {
             get
