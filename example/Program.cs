@@ -34,9 +34,12 @@ namespace Example
             {
                 Console.WriteLine("No key=value pairs: the model is null and nothing was sent.");
             }
-            for (int waited = 0; model != null && http.ResultMsg == null && waited < 10000; waited += 100)
+            else
             {
-                Thread.Sleep(100);
+                for (int waited = 0; http.ResultMsg == null && waited < 10000; waited += 100)
+                {
+                    Thread.Sleep(100);
+                }
             }
 
             var result = new OperationResult();

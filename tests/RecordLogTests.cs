@@ -12,6 +12,8 @@ namespace CommonLibrary.Tests
         // The files are read where the code puts them: it appends "log" (Write(string)), "\\log"
         // (Write(Exception)) or "\\token.txt" to BaseDirectory, which under the test host may lack
         // its trailing separator.
+        private const string Timestamp = @"^\[\d{4}-\d{2}-\d{2} \d{2}:\d{2}:\d{2}\]$";
+
         internal static string[] DayLog(string folder)
         {
             string file = AppDomain.CurrentDomain.BaseDirectory + folder + "\\" + DateTime.Now.ToString("yyyyMMdd") + ".log";
@@ -27,7 +29,7 @@ namespace CommonLibrary.Tests
             string[] lines = DayLog("log");
             int at = Array.IndexOf(lines, message);
             Assert.True(at > 0, "the message is in the day log");
-            Assert.Matches(@"^\[\d{4}-\d{2}-\d{2} \d{2}:\d{2}:\d{2}\]$", lines[at - 1]);
+            Assert.Matches(Timestamp, lines[at - 1]);
         }
 
         [Fact]
@@ -42,7 +44,7 @@ namespace CommonLibrary.Tests
             string[] expected = thrown.ToString().Split(new[] { Environment.NewLine }, StringSplitOptions.None);
             int at = Array.IndexOf(lines, expected[0]);
             Assert.True(at > 0, "the exception is in the day log");
-            Assert.Matches(@"^\[\d{4}-\d{2}-\d{2} \d{2}:\d{2}:\d{2}\]$", lines[at - 1]);
+            Assert.Matches(Timestamp, lines[at - 1]);
             Assert.True(expected.Length > 1, "the text holds the stack trace");
             Assert.Equal(expected, lines.Skip(at).Take(expected.Length));
         }
