@@ -21,16 +21,16 @@ namespace CommonLibrary
                 String path = StartupPath + "log";
                 // One file per day, e.g. 20240105.log; entries from the same day are appended to
                 // it.
-                String filePath = DateTime.Now.ToString("yyyyMMdd") + ".log";
-                String o_file_path = path + "\\" + filePath;
+                String fileName = DateTime.Now.ToString("yyyyMMdd") + ".log";
+                String filePath = path + "\\" + fileName;
 
                 if (!Directory.Exists(path))
                 {
                     Directory.CreateDirectory(path);
                 }
-                if (!File.Exists(o_file_path))
+                if (!File.Exists(filePath))
                 {
-                    using (FileStream fs = File.Create(o_file_path))
+                    using (FileStream fs = File.Create(filePath))
                     {
                         fs.Close();
                     }
@@ -38,7 +38,7 @@ namespace CommonLibrary
 
                 // FileShare.ReadWrite lets the file be read or written by others while this entry
                 // is appended.
-                using (FileStream fs = new FileStream(o_file_path, FileMode.Append, FileAccess.Write, FileShare.ReadWrite))
+                using (FileStream fs = new FileStream(filePath, FileMode.Append, FileAccess.Write, FileShare.ReadWrite))
                 {
                     // Encoding.Default uses the machine's ANSI code page, so the file bytes depend
                     // on the system locale.
@@ -65,20 +65,20 @@ namespace CommonLibrary
                 String StartupPath = AppDomain.CurrentDomain.BaseDirectory;
                 String path = StartupPath + "\\log";
 
-                String filePath = DateTime.Now.ToString("yyyyMMdd") + ".log";
-                String o_file_path = path + "\\" + filePath;
+                String fileName = DateTime.Now.ToString("yyyyMMdd") + ".log";
+                String filePath = path + "\\" + fileName;
                 if (!Directory.Exists(path))
                 {
                     Directory.CreateDirectory(path);
                 }
-                if (!File.Exists(o_file_path))
+                if (!File.Exists(filePath))
                 {
-                    using (FileStream fs = File.Create(o_file_path))
+                    using (FileStream fs = File.Create(filePath))
                     {
                         fs.Close();
                     }
                 }
-                using (FileStream fs = new FileStream(o_file_path, FileMode.Append, FileAccess.Write, FileShare.ReadWrite))
+                using (FileStream fs = new FileStream(filePath, FileMode.Append, FileAccess.Write, FileShare.ReadWrite))
                 {
                     using (StreamWriter sw = new StreamWriter(fs, Encoding.Default))
                     {
@@ -104,18 +104,18 @@ namespace CommonLibrary
             try
             {
                 String StartupPath = AppDomain.CurrentDomain.BaseDirectory;
-                String path = "token.txt";
+                String fileName = "token.txt";
 
-                String o_file_path = StartupPath + "\\" + path;
+                String filePath = StartupPath + "\\" + fileName;
 
-                if (!File.Exists(o_file_path))
+                if (!File.Exists(filePath))
                 {
-                    using (FileStream fs = File.Create(o_file_path))
+                    using (FileStream fs = File.Create(filePath))
                     {
                         fs.Close();
                     }
                 }
-                using (FileStream fs = new FileStream(o_file_path, FileMode.Append, FileAccess.Write, FileShare.ReadWrite))
+                using (FileStream fs = new FileStream(filePath, FileMode.Append, FileAccess.Write, FileShare.ReadWrite))
                 {
                     using (StreamWriter sw = new StreamWriter(fs, Encoding.Default))
                     {
